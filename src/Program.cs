@@ -1424,7 +1424,7 @@ namespace SysaRia
         public static void openConclusionForm()
         {
             // Conclusions are built only when pcrType is not 0. Control rows are skipped, and only
-            // rows ticked in column 11 become patients.
+            // rows ticked in column 16, the checkbox after the 16 result fields, become patients.
             if (pcrType != 0)
             {
                 Dictionary<string, List<string>> newData = new Dictionary<string, List<string>>();
@@ -1432,7 +1432,7 @@ namespace SysaRia
                 {
                     if (row.Cells[0].Value.ToString() != "ПКО" && row.Cells[0].Value.ToString() != "ОКО")
                     {
-                        DataGridViewCheckBoxCell chb = (DataGridViewCheckBoxCell)row.Cells[11];
+                        DataGridViewCheckBoxCell chb = (DataGridViewCheckBoxCell)row.Cells[16];
                         if (chb.Value != null)
                         {
                             if (Convert.ToBoolean(chb.Value))
@@ -1500,13 +1500,13 @@ namespace SysaRia
         /// <param name="filePath">The path to the PDF</param>
         public static void printPDF(string filePath)
         {
+            // This refreshes the header and patients from the form, so it must run before
+            // saveConclusion, savePatients and makePDF.
+            saveConclusionForm();
             if (conclForm.saveCclCB.Checked)
             {
                 saveConclusion();
             }
-            // This refreshes patients from the form, so it must run before savePatients and
-            // makePDF.
-            saveConclusionForm();
             savePatients();
             conclForm.updateSavedPatients();
             PDFMaker pm = new PDFMaker();
@@ -1526,12 +1526,12 @@ namespace SysaRia
                 foreach (DataGridViewRow row in mainForm.resultsDataGridView.Rows)
                 {
                     string info = "";
-                    // All cells but the last are joined. Column 11 is then written separately as
-                    // true or false, with a null value counting as false.
+                    // All cells but the last are joined. The checkbox, column 16, is then written
+                    // separately as true or false, with a null value counting as false.
                     for (int i = 0; i < row.Cells.Count - 1; i++)
                         info += row.Cells[i].Value.ToString() + ";";
 
-                    DataGridViewCheckBoxCell chb = (DataGridViewCheckBoxCell)row.Cells[11];
+                    DataGridViewCheckBoxCell chb = (DataGridViewCheckBoxCell)row.Cells[16];
                     if (chb.Value != null)
                     {
                         if (Convert.ToBoolean(chb.Value))
