@@ -119,7 +119,9 @@ namespace SysaRia
             if (text == "")
                 return;
             double width = gfx.PageSize.Width - 80;
-            double height = (Math.Ceiling(gfx.MeasureString(text, font).Width / width) + text.Split('\n').Length) * (font.Height + 2);
+            double height = 0;
+            foreach (string line in text.Split('\n'))
+                height += Math.Max(1, Math.Ceiling(gfx.MeasureString(line, font).Width / width)) * (font.Height + 2);
             new XTextFormatter(gfx).DrawString(text, font, XBrushes.Black, new XRect(40, y, width, height), XStringFormats.TopLeft);
             y += height;
         }

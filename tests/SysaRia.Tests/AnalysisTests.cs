@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using SysaRia.Properties;
 using Xunit;
@@ -104,25 +105,20 @@ namespace SysaRia.Tests
         {
             Form1 form = start(1);
             Program.setPlatePath(nrasCsv());
-            Program.processPlates();
-            form.Show();
 
-            // The settings dialog: untick the G12/13X result and press its button
-            withDialogs(dialog =>
-            {
-                find<CheckBox>(dialog, "res_g_CB").Checked = false;
-                find<Button>(dialog, "button1").PerformClick();
-            }, () => find<Button>(form, "tableSettingsButton").PerformClick());
+            // The settings dialog: untick the G12/13X result and press its button. It is not shown:
+            // Mono's libgdiplus here draws its private fonts with broken sizes, which can make X
+            // refuse to paint it and close it.
+            resultsTableSettingsForm settingsForm = new resultsTableSettingsForm();
+            find<CheckBox>(settingsForm, "res_g_CB").Checked = false;
+            typeof(resultsTableSettingsForm).GetMethod("button1_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(settingsForm, new object[] { null, System.EventArgs.Empty });
+            Program.processPlates();
 
             Assert.Equal("False", Settings.Default.resultsTableSettingsNRAS[9]);
             Assert.False(form.resultsDataGridView.Columns[9].Visible);
             Assert.True(form.resultsDataGridView.Columns[14].Visible);
             // Flags 5, 10 and 15 (the notes) are always stored as hidden
             Assert.False(form.resultsDataGridView.Columns[5].Visible);
-
-            Program.processPlates();
-            Assert.False(form.resultsDataGridView.Columns[9].Visible);
-            form.Close();
         }
 
         [Fact]

@@ -142,5 +142,24 @@ namespace SysaRia.Tests
             Assert.Equal("01.02.1970", p2[1]);
             Assert.Equal("Отрицательный", p2[8]);
         }
+
+        [Fact]
+        public void savedPatientsKeepTheFirstRecordOfAnIdAndSkipUnnamedOnes()
+        {
+            analysedPlate();
+            openConclusion(chooser => chooser.DialogResult = DialogResult.OK);
+            DataGridView patientsGrid = find<DataGridView>(Program.conclForm, "patientsDataGridView");
+            patientsGrid.Rows[0].Cells[1].Value = "Иванов Иван";
+            patientsGrid.Rows[0].Cells[2].Value = "01.02.1970";
+            Program.conclForm.cclPath = Path.GetTempFileName();
+            Program.printPDF(Path.GetTempFileName() + ".pdf");
+
+            patientsGrid.Rows[0].Cells[1].Value = "Иванов Пётр";
+            patientsGrid.Rows[1].Cells[1].Value = "";
+            Program.printPDF(Path.GetTempFileName() + ".pdf");
+
+            Assert.Equal(new[] { "Иванов 1970" }, Settings.Default.PatientsIDs.Cast<string>());
+            Assert.StartsWith("Иванов Иван|01.02.1970|", Settings.Default.PatientsData[0]);
+        }
     }
 }
