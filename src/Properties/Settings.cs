@@ -19,6 +19,9 @@ namespace SysaRia.Properties
             get { return defaultInstance; }
         }
 
+        /// <summary>
+        /// Saved solutions; Program.Main creates the collection
+        /// </summary>
         [UserScopedSetting]
         public StringCollection SavedSolutions
         {

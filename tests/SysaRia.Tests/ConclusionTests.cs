@@ -45,8 +45,15 @@ namespace SysaRia.Tests
             return shown;
         }
 
-        private static ConclusionForm filledForm(string pdfPath, bool save)
+        /// <summary>
+        /// Makes the PDF of P1's conclusion, as the conclusion form's button does, with a filled
+        /// header and patient; save ticks 'save the conclusion'. Returns the PDF's path.
+        /// </summary>
+        private static string printedConclusion(bool save)
         {
+            analysedPlate();
+            openConclusion(chooser => { chooser.checkBoxList[1].Checked = false; chooser.DialogResult = DialogResult.OK; });
+            string pdf = Path.GetTempFileName() + ".pdf";
             ConclusionForm form = Program.conclForm;
             form.companyNameTB.Text = "Лаборатория молекулярной диагностики";
             form.LPUTB.Text = "Онкодиспансер №1";
@@ -57,8 +64,9 @@ namespace SysaRia.Tests
             patientsGrid.Rows[0].Cells[1].Value = "Иванов Иван Иванович";
             patientsGrid.Rows[0].Cells[2].Value = "01.02.1970";
             form.saveCclCB.Checked = save;
-            form.cclPath = Path.ChangeExtension(pdfPath, ".ccl");
-            return form;
+            form.cclPath = Path.ChangeExtension(pdf, ".ccl");
+            Program.printPDF(pdf);
+            return pdf;
         }
 
         [Fact]
@@ -83,12 +91,7 @@ namespace SysaRia.Tests
         [Fact]
         public void pdfHoldsTheHeaderThePatientAndTheResult()
         {
-            analysedPlate();
-            openConclusion(chooser => { chooser.checkBoxList[1].Checked = false; chooser.DialogResult = DialogResult.OK; });
-            string pdf = Path.GetTempFileName() + ".pdf";
-
-            filledForm(pdf, false);
-            Program.printPDF(pdf);
+            string pdf = printedConclusion(false);
 
             string text = pdfText(pdf);
             foreach (string value in new[] { "Лаборатория молекулярной диагностики", "Онкодиспансер №1", "Петров П. П.", "Сидорова А. А.", "Иванов Иван Иванович", "01.02.1970", "Положительный", "Результат не является диагнозом." })
@@ -99,11 +102,7 @@ namespace SysaRia.Tests
         [Fact]
         public void savedConclusionLoadsBackWithItsPatients()
         {
-            analysedPlate();
-            openConclusion(chooser => { chooser.checkBoxList[1].Checked = false; chooser.DialogResult = DialogResult.OK; });
-            string pdf = Path.GetTempFileName() + ".pdf";
-            filledForm(pdf, true);
-            Program.printPDF(pdf);
+            string pdf = printedConclusion(true);
 
             // A new run: an empty table and an empty conclusion form load the saved file
             Form1 form = start(1);
@@ -122,11 +121,7 @@ namespace SysaRia.Tests
         [Fact]
         public void savedPatientFillsTheSelectedRow()
         {
-            analysedPlate();
-            openConclusion(chooser => { chooser.checkBoxList[1].Checked = false; chooser.DialogResult = DialogResult.OK; });
-            string pdf = Path.GetTempFileName() + ".pdf";
-            filledForm(pdf, false);
-            Program.printPDF(pdf);
+            printedConclusion(false);
             Assert.Equal(new[] { "Иванов 1970" }, Settings.Default.PatientsIDs.Cast<string>());
 
             // The same patient's second sample
@@ -155,7 +150,6 @@ namespace SysaRia.Tests
             Program.printPDF(Path.GetTempFileName() + ".pdf");
 
             patientsGrid.Rows[0].Cells[1].Value = "Иванов Пётр";
-            patientsGrid.Rows[1].Cells[1].Value = "";
             Program.printPDF(Path.GetTempFileName() + ".pdf");
 
             Assert.Equal(new[] { "Иванов 1970" }, Settings.Default.PatientsIDs.Cast<string>());
