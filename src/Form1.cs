@@ -198,14 +198,16 @@ namespace SysaRia
         }
 
         /// <summary>
-        /// Gives the sample of the current cell the typed name in the whole plate.
+        /// Gives the sample of the current cell the typed name in the whole plate; a blank cell
+        /// names no sample.
         /// </summary>
         private void renameButton_Click(object sender, EventArgs e)
         {
             if (plateDataGridView.CurrentCell == null)
                 return;
             string cellId = (char)('A' + plateDataGridView.CurrentCell.RowIndex) + (plateDataGridView.CurrentCell.ColumnIndex + 1).ToString("00");
-            updateCellsData(Program.renameSource(Program.plateLayout[cellId][0], sourceNameCB.Text));
+            if (Program.plateLayout[cellId][0] != "")
+                updateCellsData(Program.renameSource(Program.plateLayout[cellId][0], sourceNameCB.Text));
         }
 
         private void clearButton_Click(object sender, EventArgs e)
