@@ -166,13 +166,21 @@ namespace SysaRia
         }
 
         /// <summary>
+        /// The ID (A01…H12) of a cell of the plate grid.
+        /// </summary>
+        private static string cellId(DataGridViewCell cell)
+        {
+            return (char)('A' + cell.RowIndex) + (cell.ColumnIndex + 1).ToString("00");
+        }
+
+        /// <summary>
         /// The IDs (A01…H12) of the selected cells of the plate.
         /// </summary>
         private List<string> selectedCellIds()
         {
             List<string> cellIds = new List<string>();
             foreach (DataGridViewCell cell in plateDataGridView.SelectedCells)
-                cellIds.Add((char)('A' + cell.RowIndex) + (cell.ColumnIndex + 1).ToString("00"));
+                cellIds.Add(cellId(cell));
             return cellIds;
         }
 
@@ -205,9 +213,9 @@ namespace SysaRia
         {
             if (plateDataGridView.CurrentCell == null)
                 return;
-            string cellId = (char)('A' + plateDataGridView.CurrentCell.RowIndex) + (plateDataGridView.CurrentCell.ColumnIndex + 1).ToString("00");
-            if (Program.plateLayout[cellId][0] != "")
-                updateCellsData(Program.renameSource(Program.plateLayout[cellId][0], sourceNameCB.Text));
+            string oldName = Program.plateLayout[cellId(plateDataGridView.CurrentCell)][0];
+            if (oldName != "")
+                updateCellsData(Program.renameSource(oldName, sourceNameCB.Text));
         }
 
         private void clearButton_Click(object sender, EventArgs e)
