@@ -269,6 +269,11 @@ namespace SysaRia
         private void tableSettingsButton_Click(object sender, EventArgs e)
         {
             resultsTableSettingsForm settingsForm = new resultsTableSettingsForm();
+            // Mono's libgdiplus cannot match the dialog's private fonts and sizes its texts wrongly
+            // (too tall for X to paint), so under Mono its controls take this window's font.
+            if (Type.GetType("Mono.Runtime") != null)
+                foreach (Control control in settingsForm.Controls)
+                    control.Font = Font;
             if (settingsForm.ShowDialog() == DialogResult.OK && resultsDataGridView.ColumnCount == nrasHeaders.Length + 1)
                 applyColumnsSettings();
         }

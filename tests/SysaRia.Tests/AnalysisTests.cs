@@ -106,9 +106,8 @@ namespace SysaRia.Tests
             Form1 form = start(1);
             Program.setPlatePath(nrasCsv());
 
-            // The settings dialog: untick the G12/13X result and press its button. It is not shown:
-            // Mono's libgdiplus here draws its private fonts with broken sizes, which can make X
-            // refuse to paint it and close it.
+            // The settings dialog: untick the G12/13X result and press its button. It is not shown,
+            // as no test waits on a modal dialog.
             resultsTableSettingsForm settingsForm = new resultsTableSettingsForm();
             find<CheckBox>(settingsForm, "res_g_CB").Checked = false;
             typeof(resultsTableSettingsForm).GetMethod("button1_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(settingsForm, new object[] { null, System.EventArgs.Empty });
