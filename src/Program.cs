@@ -170,8 +170,8 @@ namespace SysaRia
         /// <param name="filePath">The path to the file</param>
         public static void loadPlatesLayout(string filePath)
         {
-            // The layout is cleared before reading, so a failure mid-file leaves only the lines
-            // read so far.
+            // The layout is cleared before reading; a failure mid-file brings the previous one back.
+            Dictionary<string, List<string>> previousLayout = new Dictionary<string, List<string>>(plateLayout);
             plateLayout.Clear();
             try
             {
@@ -188,6 +188,7 @@ namespace SysaRia
             }
             catch(Exception ex)
             {
+                plateLayout = previousLayout;
                 MessageBox.Show("Не удалось загрузить шаблон " + Path.GetFileNameWithoutExtension(filePath) + ". " + ex.Message);
             }
         }
@@ -691,7 +692,7 @@ namespace SysaRia
                         else
                         {
                             MessageBox.Show("Найдены ячейки, в которых не указан тип ПЦР. Заполните недостающую информацию.");
-                            break;
+                            return;
                         }
 
                         if (!samples.ContainsKey(sourceName))
@@ -859,15 +860,15 @@ namespace SysaRia
                 #endregion
 
 
-                deltaCtG = null;
-                deltaCtQ = null;
-                allDeltaCtGQ = null;
+                spreadValidQ = spreadValidG;
+                negativeValidQ = negativeValidG;
 
                 //циклом: указываем тип мутации G или Q - обрабатываем в цикле один раз и во второй раз
                 for (byte opt = 0; opt <= 1; opt++)
                 {
-                    spreadValidQ = spreadValidG;
-                    negativeValidQ = negativeValidG;
+                    deltaCtG = null;
+                    deltaCtQ = null;
+                    allDeltaCtGQ = null;
 
                     #region Контрольный амплификат (Н. Контроль)
                     // This body runs once for G and once for Q. Both append to the same ПКО and
@@ -1484,6 +1485,7 @@ namespace SysaRia
                         conclForm = new ConclusionForm(patients, conclusionSave);
                         conclForm.ShowDialog();
                     }
+                    checkForm.Dispose();
                 }
                 else
                 {
@@ -1623,7 +1625,10 @@ namespace SysaRia
                     if (!result)
                     {
                         if (form)
-                            conclusionSave.Add(info);
+                        {
+                            if (info != "End of form")
+                                conclusionSave.Add(info);
+                        }
                         else
                         {
                             // The key ends at the first '^'.
@@ -1665,8 +1670,8 @@ namespace SysaRia
                 {
                     string name = patients[key][0].Split(new char[] { ' ' })[0];
                     // The ID is the first word of slot 0 plus the last four characters of slot 1.
-                    // A slot 1 shorter than four characters throws.
-                    string bday = patients[key][1].Substring(patients[key][1].Length - 4);
+                    // A slot 1 shorter than four characters is taken whole.
+                    string bday = patients[key][1].Substring(Math.Max(0, patients[key][1].Length - 4));
                     string ID = name + " " + bday;
                     // Existing IDs are never overwritten, so the first stored record wins.
                     if (!ids.Contains(ID) && name != "")

@@ -15,8 +15,8 @@ namespace SysaRia
     public class resultsTableSettingsForm : Form
     {
         /// <summary>
-        /// These are static, so every instance of the dialog shares them, and each constructor call
-        /// adds the font files to them again.
+        /// These are static, so every instance of the dialog shares them; the first constructor call
+        /// adds the font files to them.
         /// </summary>
         private static PrivateFontCollection normalFont = new PrivateFontCollection();
         private static PrivateFontCollection semiboldFont = new PrivateFontCollection();
@@ -97,8 +97,11 @@ namespace SysaRia
 
             // AddFontFile throws if the file is missing from Resources under the executable's
             // folder. Families[0] below needs each file to have loaded a family.
-            normalFont.AddFontFile(AppDomain.CurrentDomain.BaseDirectory + "\\Resources\\SourceSansPro-Regular.ttf");
-            semiboldFont.AddFontFile(AppDomain.CurrentDomain.BaseDirectory + "\\Resources\\SourceSansPro-SemiBold.ttf");
+            if (normalFont.Families.Length == 0)
+            {
+                normalFont.AddFontFile(AppDomain.CurrentDomain.BaseDirectory + "\\Resources\\SourceSansPro-Regular.ttf");
+                semiboldFont.AddFontFile(AppDomain.CurrentDomain.BaseDirectory + "\\Resources\\SourceSansPro-SemiBold.ttf");
+            }
 
             label1.Font = new Font(semiboldFont.Families[0], 10);
             Control_CB.Font = new Font(semiboldFont.Families[0], 9);

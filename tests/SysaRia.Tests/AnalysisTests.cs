@@ -144,6 +144,22 @@ namespace SysaRia.Tests
             Assert.StartsWith("Прошел по ROX, не прошел по FAM", resultRow(form, "ОКО")[4]);
             Assert.Equal("Не прошел", resultRow(form, "ПКО")[9]);
             Assert.Equal("Прошел", resultRow(form, "ПКО")[14]);
+
+            // ... a failed G12/13X control is not lost when the Q61X one passes
+            form = start(1);
+            plate(new object[] { "A01", "ПКО", "К", 18.0, 20.0 }, new object[] { "A02", "ПКО", "G", 21.0, 20.0 }, new object[] { "A03", "ПКО", "Q", 20.0, 20.0 },
+                new object[] { "B01", "ОКО", "К", 0.0, 22.0 }, new object[] { "B02", "ОКО", "G", 0.0, 22.0 }, new object[] { "B03", "ОКО", "Q", 0.0, 22.0 });
+            Program.processPlates();
+            Assert.Equal("Данные не пригодны!", form.returnResultsValidityLabelText());
+
+            // ... a Q61X control without a ΔCt fails, whatever the G12/13X one gave
+            form = start(1);
+            plate(new object[] { "A01", "ПКО", "К", 18.0, 20.0 }, new object[] { "A02", "ПКО", "К", 0.0, 20.0 },
+                new object[] { "A03", "ПКО", "G", 20.0, 20.0 }, new object[] { "A04", "ПКО", "G", 20.0, 20.0 },
+                new object[] { "A05", "ПКО", "Q", 0.0, 20.0 }, new object[] { "A06", "ПКО", "Q", 20.0, 20.0 });
+            Program.processPlates();
+            Assert.Equal("Прошел", resultRow(form, "ПКО")[9]);
+            Assert.Equal("Не прошел", resultRow(form, "ПКО")[14]);
         }
 
         [Fact]

@@ -116,6 +116,8 @@ namespace SysaRia.Tests
             Assert.Equal("Лаборатория молекулярной диагностики", Program.conclForm.companyNameTB.Text);
             Assert.Equal("Сидорова А. А.", Program.conclForm.doc2NameTB.Text);
             Assert.Equal("Иванов Иван Иванович", Program.conclForm.returnSamplesDict()["P1"][0]);
+            // The header holds its 21 fields, without the "End of form" line
+            Assert.Equal(21, ((List<string>)typeof(Program).GetField("conclusionSave", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Count);
         }
 
         [Fact]
@@ -150,9 +152,11 @@ namespace SysaRia.Tests
             Program.printPDF(Path.GetTempFileName() + ".pdf");
 
             patientsGrid.Rows[0].Cells[1].Value = "Иванов Пётр";
+            // A birthday shorter than four characters is taken whole
+            patientsGrid.Rows[1].Cells[1].Value = "Петров Пётр";
             Program.printPDF(Path.GetTempFileName() + ".pdf");
 
-            Assert.Equal(new[] { "Иванов 1970" }, Settings.Default.PatientsIDs.Cast<string>());
+            Assert.Equal(new[] { "Иванов 1970", "Петров " }, Settings.Default.PatientsIDs.Cast<string>());
             Assert.StartsWith("Иванов Иван|01.02.1970|", Settings.Default.PatientsData[0]);
         }
     }

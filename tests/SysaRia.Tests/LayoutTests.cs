@@ -65,7 +65,8 @@ namespace SysaRia.Tests
             }, () => Program.loadPlatesLayout(path));
 
             Assert.StartsWith("Не удалось загрузить шаблон " + Path.GetFileNameWithoutExtension(path) + ".", message);
-            Assert.Single(Program.plateLayout);
+            // The previous layout stays
+            Assert.Equal(96, Program.plateLayout.Count);
         }
 
         [Fact]
