@@ -490,7 +490,6 @@ namespace SysaRia
                     // sets it.
                     if (samples["ОКО"][5] == 0)
                     {
-                        negativeValid = negativeValid;
                         RIDmutation += "прошел по FAM;";
                     }
                     else
@@ -505,7 +504,6 @@ namespace SysaRia
                             }
                             else
                             {
-                                negativeValid = negativeValid;
                                 RIDmutation += "прошел по FAM;";
                             }
                         }
@@ -814,7 +812,6 @@ namespace SysaRia
 
                     if (samples["ОКО;К"][5] == 0)
                     {
-                        negativeValidG = negativeValidG;
                         samples.Remove("ОКО;К");
                         G_RIDmutation += "прошел по FAM" + debug;
                     }
@@ -836,7 +833,6 @@ namespace SysaRia
                             }
                             else
                             {
-                                negativeValidG = negativeValidG;
                                 G_RIDmutation += "прошел контроль по FAM" + debug;
                             }
                         }
@@ -964,7 +960,6 @@ namespace SysaRia
                             }
                             else
                             {
-                                spreadValidQ = spreadValidQ;
                                 RIDmutation += "Прошел;";
                             }
                         }
@@ -1004,7 +999,6 @@ namespace SysaRia
                         // or below the К ПКО Ct + 6 fails.
                         if (samples["ОКО;" + chars[opt]][5] == 0)
                         {
-                            negativeValidQ = negativeValidQ;
                             G_RIDmutation += "Прошел" + debug;                            
                         }
                         else
@@ -1025,7 +1019,6 @@ namespace SysaRia
                                 }
                                 else
                                 {
-                                    negativeValidQ = negativeValidQ;
                                     G_RIDmutation += "Прошел" + debug;
                                 }
                             }
