@@ -93,22 +93,19 @@ namespace SysaRia
             // without null checks.
             if (Properties.Settings.Default.SavedSolutions == null)
             {
-                StringCollection savedSollutions = new StringCollection();
-                Properties.Settings.Default.SavedSolutions = savedSollutions;
+                Properties.Settings.Default.SavedSolutions = new StringCollection();
                 Properties.Settings.Default.Save();
             }
             //DataGridView patients data
             if (Properties.Settings.Default.PatientsData == null)
             {
-                StringCollection patientsData = new StringCollection();
-                Properties.Settings.Default.PatientsData = patientsData;
+                Properties.Settings.Default.PatientsData = new StringCollection();
                 Properties.Settings.Default.Save();
             }
             //IDs of patients
             if (Properties.Settings.Default.PatientsIDs == null)
             {
-                StringCollection patientsIDs = new StringCollection();
-                Properties.Settings.Default.PatientsIDs = patientsIDs;
+                Properties.Settings.Default.PatientsIDs = new StringCollection();
                 Properties.Settings.Default.Save();
             }
 
@@ -144,7 +141,6 @@ namespace SysaRia
 
             //filling the empty platelayout every time the program launches
             string[] letters = { "A", "B", "C", "D", "E", "F", "G", "H" };
-            Dictionary<string, List<string>> pl = new Dictionary<string, List<string>>();
             foreach (string letter in letters)
             {
                 // Keys are zero-padded to a fixed width (A01…A12 through H01…H12), giving 96
@@ -152,12 +148,11 @@ namespace SysaRia
                 for (int i = 1; i < 13; i++)
                 {
                     if (i < 10)
-                        pl[letter + "0" + i.ToString()] = new List<string> { "", "" };
+                        plateLayout[letter + "0" + i.ToString()] = new List<string> { "", "" };
                     else
-                        pl[letter + i.ToString()] = new List<string> { "", "" };
+                        plateLayout[letter + i.ToString()] = new List<string> { "", "" };
                 }
             }
-            plateLayout = pl;
             
             Application.Run(mainForm);
         }
@@ -313,7 +308,6 @@ namespace SysaRia
         public static void setPlatePath(string filePath)
         {
             platePath = filePath;
-            CSVReader myCSVReader = new CSVReader();
             plateWells = myCSVReader.readFile(platePath);
 
             foreach (string key in plateLayout.Keys)
@@ -641,8 +635,7 @@ namespace SysaRia
                 // finds that exact row. Only its "достаточна" is changed to "оптимальна".
                 foreach (List<string> samp in optimalConcentration.Values)
                 {
-                    string samp2 = String.Join(";", samp);
-                    int index = results.IndexOf(samp2);
+                    int index = results.IndexOf(String.Join(";", samp));
                     results[index] = results[index].Replace("достаточна", "оптимальна");
                 }
                 #endregion
