@@ -575,13 +575,13 @@ namespace SysaRia
                                 ROresults.Add(string.Format("{0:0.0}", samples[sample][5] - spreadControlFam));
 
                                 //26.08.2020, конц образца - это ctFAM 
-                                if ((float)samples[sample][5] < (spreadControlFam - 4))
+                                if (samples[sample][5] < spreadControlFam - 4)
                                 {
                                     ROresults.Add("Необходимо развести образец");
                                 }
                                 else
                                 {
-                                    if ((float)samples[sample][5] > (spreadControlFam + 4))
+                                    if (samples[sample][5] > spreadControlFam + 4)
                                         ROresults.Add("Концентрация ДНК не достаточна");
                                     else
                                     {
@@ -1082,12 +1082,12 @@ namespace SysaRia
                         {
                             if (samples[dataSet][1] == 0 ^ samples[dataSet][3] == 0)
                             {
-                                ROresults.Add(string.Format("{0:0.0}", (samples[dataSet][1])) + " | " + string.Format("{0:0.0}", samples[dataSet][3]) + ";-");
+                                ROresults.Add(string.Format("{0:0.0}", samples[dataSet][1]) + " | " + string.Format("{0:0.0}", samples[dataSet][3]) + ";-");
                                 //refCt записываем - значит не видим wt сигнал - записываем ctмутации
                             }
                             else
                             {
-                                ROresults.Add(string.Format("{0:0.0}", (samples[dataSet][1])) + " | " + string.Format("{0:0.0}", samples[dataSet][3]));
+                                ROresults.Add(string.Format("{0:0.0}", samples[dataSet][1]) + " | " + string.Format("{0:0.0}", samples[dataSet][3]));
                                 ROresults.Add(string.Format("{0:0.0}", samples[dataSet][5]));
                             }
                         }
@@ -1100,8 +1100,8 @@ namespace SysaRia
                                 // The same ±4 rule as in type 0, against the К ПКО. Only a
                                 // sufficient concentration sets optimalConcentrationNS, which
                                 // gates the mutation calls below.
-                                ROresults.Add(string.Format("{0:0.0}", (samples[dataSet][5] - spreadControlFam)));
-                                if ((float)samples[dataSet][5] < (spreadControlFam - 4))
+                                ROresults.Add(string.Format("{0:0.0}", samples[dataSet][5] - spreadControlFam));
+                                if (samples[dataSet][5] < spreadControlFam - 4)
                                 {
                                     // Each rating embeds ';' plus a note, so every rating fills
                                     // exactly two fields.
@@ -1109,7 +1109,7 @@ namespace SysaRia
                                 }
                                 else
                                 {
-                                    if ((float)samples[dataSet][5] > (spreadControlFam + 4))
+                                    if (samples[dataSet][5] > spreadControlFam + 4)
                                     {
                                         ROresults.Add("Концентрация ДНК не достаточна;необходимо провести повторный анализ, начиная с этапа выделения ДНК из срезов FFPE опухолевой ткани");
                                     }
