@@ -771,7 +771,7 @@ namespace SysaRia
 
                 #region Контроль ОКО
                 G_RIDmutation = "ОКО;";
-                string debug = ";";
+                string note = ";";
                 if (samples.ContainsKey("ОКО;К"))
                 {
                     G_RIDmutation += string.Format("{0:0.0}", samples["ОКО;К"][1]);
@@ -794,7 +794,7 @@ namespace SysaRia
                     if (samples["ОКО;К"][4] > QCroxK)
                     {
                         G_RIDmutation += "Не прошел по ROX (CtROX=" + string.Format("{0:0.0}", samples["ОКО;К"][4]) + "), ";
-                        debug += "возможно наличие ингибиторов или ошибки постановки ПЦР";
+                        note += "возможно наличие ингибиторов или ошибки постановки ПЦР";
                     }
                     else
                     {
@@ -806,7 +806,7 @@ namespace SysaRia
                     if (samples["ОКО;К"][5] == 0)
                     {
                         samples.Remove("ОКО;К");
-                        G_RIDmutation += "прошел по FAM" + debug;
+                        G_RIDmutation += "прошел по FAM" + note;
                     }
                     else
                     {
@@ -817,26 +817,26 @@ namespace SysaRia
                             // an ОКО FAM of 24.0 fails.
                             if (samples["ОКО;К"][5] <= spreadControlFam + 6)
                             {
-                                if (debug == ";")
-                                    debug += "возможна контаминация";
+                                if (note == ";")
+                                    note += "возможна контаминация";
                                 else
-                                    debug += ", возможна контаминация";
-                                G_RIDmutation += "не прошел по FAM" + debug;
+                                    note += ", возможна контаминация";
+                                G_RIDmutation += "не прошел по FAM" + note;
                                 negativeValidG = false;
                             }
                             else
                             {
-                                G_RIDmutation += "прошел контроль по FAM" + debug;
+                                G_RIDmutation += "прошел контроль по FAM" + note;
                             }
                         }
                         else
                         {
                             negativeValidG = false;
-                            if (debug == ";")
-                                debug += "Ct ПКО не определено";
+                            if (note == ";")
+                                note += "Ct ПКО не определено";
                             else
-                                debug += ", Ct ПКО не определено";
-                            G_RIDmutation += "не проверен по FAM" + debug;
+                                note += ", Ct ПКО не определено";
+                            G_RIDmutation += "не проверен по FAM" + note;
                         }
                     }
                     samples.Remove("ОКО;К");
@@ -968,7 +968,7 @@ namespace SysaRia
                     }
                     #endregion
 
-                    debug = ";";
+                    note = ";";
                     #region Контроль на отсутствие контаминации (ОКО)
                     if (samples.ContainsKey("ОКО;" + chars[opt]))
                     {
@@ -992,7 +992,7 @@ namespace SysaRia
                         // or below the К ПКО Ct + 6 fails.
                         if (samples["ОКО;" + chars[opt]][5] == 0)
                         {
-                            G_RIDmutation += "Прошел" + debug;                            
+                            G_RIDmutation += "Прошел" + note;                            
                         }
                         else
                         {
@@ -1002,21 +1002,21 @@ namespace SysaRia
                                 if (samples["ОКО;" + chars[opt]][5] <= spreadControlFam + 6)
                                 {
                                     G_RIDmutation += "Не прошел";
-                                    if (debug == ";")
+                                    if (note == ";")
                                     {
-                                        G_RIDmutation += debug + "возможна контаминация";
+                                        G_RIDmutation += note + "возможна контаминация";
                                     }
                                     else
-                                        G_RIDmutation += debug + ", возможна контаминация";
+                                        G_RIDmutation += note + ", возможна контаминация";
                                     negativeValidQ = false;
                                 }
                                 else
                                 {
-                                    G_RIDmutation += "Прошел" + debug;
+                                    G_RIDmutation += "Прошел" + note;
                                 }
                             }
                             else
-                                G_RIDmutation += "Не проверен" + debug + "Ct ПКО не определено)";
+                                G_RIDmutation += "Не проверен" + note + "Ct ПКО не определено)";
                                                         
                         }
                         samples.Remove("ОКО;" + chars[opt]);
@@ -1361,9 +1361,9 @@ namespace SysaRia
 
                 // Every remaining key contains ';', because entries without an option were never
                 // added in this mode.
-                foreach (string dataMask in samples.Keys)
+                foreach (string sampleKey in samples.Keys)
                 {
-                    key = dataMask.Substring(0, dataMask.IndexOf(";"));
+                    key = sampleKey.Substring(0, sampleKey.IndexOf(";"));
                     if (!gKeys.Contains(key))
                         gKeys.Add(key);
                 }
@@ -1619,8 +1619,8 @@ namespace SysaRia
                         {
                             // The key ends at the first '^'.
                             string key = info.Substring(0, info.IndexOf("^"));
-                            string[] extremeValues = info.Substring(info.IndexOf("^") + 1).Split(new char[] { '|' });
-                            patients.Add(key, new List<string>(extremeValues));
+                            string[] patientValues = info.Substring(info.IndexOf("^") + 1).Split(new char[] { '|' });
+                            patients.Add(key, new List<string>(patientValues));
                         }
                     }
                     if (info == "End of results")
